@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are both empty, so this component does nothing at runtime.
+/// </summary>
+public class WaitONClick : MonoBehaviour
+{
+
+
+    // Start is called before the first frame update
+    void Start()
+    {   
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    
+}

@@ -1,0 +1,43 @@
+// A plain stand-in for the Unity engine's other namespaces that the scripts use, not Unity itself.
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public int buildIndex;
+    }
+
+    // A load happens at the start of the next frame.
+    public static class SceneManager
+    {
+        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.sceneIndex };
+        public static void LoadScene(int sceneBuildIndex) => Engine.pendingScene = sceneBuildIndex;
+        public static void LoadSceneAsync(int sceneBuildIndex) => LoadScene(sceneBuildIndex);
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixer : Object
+    {
+        public readonly Dictionary<string, float> values = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour { }
+}
+
+namespace TMPro
+{
+    public class TextMeshProUGUI : UnityEngine.UI.Graphic
+    {
+        public string text = "";
+
+        public void SetText(string sourceText) => text = sourceText;
+    }
+}

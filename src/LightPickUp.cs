@@ -9,9 +9,9 @@ public class LightPickUp : MonoBehaviour
     {
         if(collision.gameObject.tag == "Player")
         {
-            // "Hit" only drives the pickup's animation.
+            // "Hit" drives the pickup's animation; the timer then removes the pickup.
             animator.SetBool("Hit", true);
-            
+            StartCoroutine(DeathTimer());
         }
     }
     /// <summary>

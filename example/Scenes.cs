@@ -1,5 +1,4 @@
-// The game's scenes by build index, laid out as the engine's scenes would: 0 the menu, 1 the intro,
-// 2 the level, 3 the credits.
+// The game's scenes by build index.
 using System;
 using TMPro;
 using UnityEngine;
@@ -9,63 +8,44 @@ public static class Scenes
 {
     // One mixer serves every scene, as one asset does.
     public static readonly AudioMixer Mixer = new AudioMixer();
-    public static readonly Action[] All = { Menu, Intro, Level, Credits };
+    public static readonly Action[] All = { Menu, () => Scene<Introscript>("Intro"), Level, () => Scene<Creditsscript>("Credits") };
+
+    // Each scene has a canvas with uiController and a fade panel, and its own script.
+    static T Scene<T>(string name) where T : Component, new()
+    {
+        var ui = new GameObject("Canvas").AddComponent<uiController>();
+        (ui.FadePanel, ui.mixer) = (Inactive("FadePanel"), Mixer);
+        return new GameObject(name).AddComponent<T>();
+    }
 
     static void Menu()
     {
-        Ui();
-        var options = new GameObject("Options").AddComponent<ToggleOptions>();
-        options.panel = Inactive("OptionsPanel");
-        options.MusicButton = new GameObject("MusicButton");
+        var options = Scene<ToggleOptions>("Options");
+        (options.panel, options.MusicButton, options.BGmusicMixer) = (Inactive("OptionsPanel"), new GameObject("MusicButton"), Mixer);
         options.text = new GameObject("DeathsText").AddComponent<TextMeshProUGUI>();
         options.textComplete = new GameObject("CompleteText").AddComponent<TextMeshProUGUI>();
-        options.BGmusicMixer = Mixer;
     }
 
-    static void Intro()
-    {
-        new GameObject("Intro").AddComponent<Introscript>();
-        Ui();
-    }
-
-    // Holding Fire1 from the start carries the player through the pickup into the end trigger;
-    // letting go drops it onto the floor, an enemy.
+    // Holding Fire1 carries the player through the pickup to the end; letting go drops it on an enemy.
     static void Level()
     {
-        var player = Box("Player", 0, 0, 1, 1);
+        var end = Scene<End>("End");
+        Box(end.gameObject, 10, 2.5f, 1, 6);
+        var player = Box(new GameObject("Player"), 0, 0, 1, 1);
         player.tag = "Player";
         var controller = player.AddComponent<PlayerController>();
         (controller.rb, controller.speed, controller.forwardSpeed) = (player.AddComponent<Rigidbody2D>(), 5, 2);
         var death = player.AddComponent<PlayerDeath>();
-        death.BGmusic = new GameObject("Music").AddComponent<AudioSource>();
+        (death.BGmusic, death.backSound, death.Light) =
+            (new GameObject("Music").AddComponent<AudioSource>(), new GameObject("DeathSound").AddComponent<AudioSource>(), Inactive("Light"));
         death.BGmusic.Play();
-        death.backSound = new GameObject("DeathSound").AddComponent<AudioSource>();
-        death.Light = Inactive("Light");
-        foreach (var (name, y) in new[] { ("Floor", -4f), ("Ceiling", 9f) })
-        {
-            var enemy = Box(name, 10, y, 40, 1);
-            enemy.tag = "enemy";
-            enemy.AddComponent<DestroyOnDead>();
-        }
-        var pickup = Box("LightPickUp", 4, 0.5f, 1, 1);
+        var floor = Box(new GameObject("Floor"), 10, -4, 40, 1);
+        floor.tag = "enemy";
+        floor.AddComponent<DestroyOnDead>();
+        var pickup = Box(new GameObject("LightPickUp"), 4, 0.5f, 1, 1);
         pickup.AddComponent<LightPickUp>().animator = pickup.AddComponent<Animator>();
-        var end = Box("End", 10, 2.5f, 1, 6);
-        var endScript = end.AddComponent<End>();
-        (endScript.rb, endScript.animator, endScript.UI, endScript.pannel) =
-            (controller.rb, end.AddComponent<Animator>(), new GameObject("UI").AddComponent<Animator>(), Inactive("WinPanel"));
-        Ui();
-    }
-
-    static void Credits()
-    {
-        new GameObject("Credits").AddComponent<Creditsscript>();
-        Ui();
-    }
-
-    static void Ui()
-    {
-        var ui = new GameObject("Canvas").AddComponent<uiController>();
-        (ui.FadePanel, ui.mixer) = (Inactive("FadePanel"), Mixer);
+        (end.rb, end.animator, end.UI, end.pannel) =
+            (controller.rb, end.gameObject.AddComponent<Animator>(), new GameObject("UI").AddComponent<Animator>(), Inactive("WinPanel"));
     }
 
     static GameObject Inactive(string name)
@@ -75,9 +55,8 @@ public static class Scenes
         return gameObject;
     }
 
-    static GameObject Box(string name, float x, float y, float width, float height)
+    static GameObject Box(GameObject gameObject, float x, float y, float width, float height)
     {
-        var gameObject = new GameObject(name);
         gameObject.transform.position = new Vector3(x, y, 0);
         gameObject.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
         return gameObject;

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine's other namespaces that the scripts use, not Unity itself.
+// A plain stand-in for the Unity engine's other namespaces, not Unity.
 using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex;
     }
 
-    // A load happens at the start of the next frame.
     public static class SceneManager
     {
         public static Scene GetActiveScene() => new Scene { buildIndex = Engine.sceneIndex };
@@ -21,7 +20,7 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        public readonly Dictionary<string, float> values = new Dictionary<string, float>();
+        public readonly Dictionary<string, float> values = new();
 
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
     }

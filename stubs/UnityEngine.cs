@@ -1,6 +1,5 @@
-// A plain stand-in for the Unity engine, not Unity itself: its own names, with only the members that
-// the game's scripts (src/) call, plus what the host (example/) needs to drive and read them.
-// Engine.cs is the frame loop that calls the scripts; Modules.cs holds the engine's other namespaces.
+// A plain stand-in for the Unity engine, not Unity: its names, with the members that the scripts call
+// and what the host (example/) needs.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -13,21 +12,20 @@ public class Object
 {
     public string name;
 
-    public static void Destroy(Object obj) => Engine.Destroy(obj as GameObject);
+    public static void Destroy(Object obj) => Engine.destroyed.Add((GameObject)obj);
 }
 
 public class GameObject : Object
 {
-    public string tag = "Untagged";
+    public string tag;
     public readonly Transform transform;
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
     public bool activeSelf { get; private set; } = true;
 
     // A new object joins the scene that is being built.
     public GameObject(string name)
     {
-        this.name = name;
-        transform = AddComponent<Transform>();
+        (this.name, transform) = (name, AddComponent<Transform>());
         Engine.objects.Add(this);
     }
 
@@ -55,7 +53,6 @@ public class MonoBehaviour : Component
 {
     internal bool started;
 
-    // Runs the routine to its first yield now, and on from the frame loop.
     public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
 }
 
@@ -91,7 +88,7 @@ public enum RigidbodyConstraints2D { None, FreezePosition = 3 }
 public class Rigidbody2D : Component
 {
     public Vector2 velocity;
-    public float gravityScale = 1, mass = 1;
+    public float gravityScale = 1; // the mass is 1
     public bool isKinematic;
     public RigidbodyConstraints2D constraints;
     internal Vector2 force;
@@ -103,12 +100,12 @@ public class Collider2D : Component { }
 
 public class BoxCollider2D : Collider2D
 {
-    public Vector2 size = new Vector2(1, 1);
+    public Vector2 size;
 }
 
 public class Animator : Component
 {
-    public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+    public readonly Dictionary<string, bool> bools = new();
 
     public void SetBool(string name, bool value) => bools[name] = value;
 }
@@ -122,15 +119,14 @@ public class AudioSource : Component
     public void Stop() => isPlaying = false;
 }
 
-// Kept in memory; the host loads them from a file and saves them back, so that they last from one
-// run to the next as the engine keeps them.
+// Kept in memory; the host loads and saves them in a file, to last from run to run.
 public static class PlayerPrefs
 {
-    public static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+    public static readonly Dictionary<string, object> values = new();
 
-    public static int GetInt(string key, int defaultValue = 0) => values.GetValueOrDefault(key) is int v ? v : defaultValue;
+    public static int GetInt(string key, int defaultValue) => values.GetValueOrDefault(key) is int v ? v : defaultValue;
     public static void SetInt(string key, int value) => values[key] = value;
-    public static string GetString(string key, string defaultValue = "") => values.GetValueOrDefault(key) as string ?? defaultValue;
+    public static string GetString(string key, string defaultValue) => values.GetValueOrDefault(key) as string ?? defaultValue;
     public static void SetString(string key, string value) => values[key] = value;
     public static void Save(string path) => File.WriteAllText(path, JsonSerializer.Serialize(values));
 
@@ -157,10 +153,10 @@ public class WaitForSeconds
 
 public enum KeyCode { Escape }
 
-// The host adds what happens in the next frame; the frame loop clears it at the frame's end.
+// The host adds the next frame's input; the frame loop clears it at the frame's end.
 public static class Input
 {
-    public static readonly HashSet<object> down = new HashSet<object>(), up = new HashSet<object>();
+    public static readonly HashSet<object> down = new(), up = new();
 
     public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
     public static bool GetButtonUp(string buttonName) => up.Contains(buttonName);
@@ -169,6 +165,5 @@ public static class Input
 
 public static class Application
 {
-    // Tells the host to end.
     public static void Quit() => Engine.quitRequested = true;
 }

@@ -21,7 +21,7 @@ public static class Scenes
     static void Menu()
     {
         var options = Scene<ToggleOptions>("Options");
-        (options.panel, options.MusicButton, options.BGmusicMixer) = (Inactive("OptionsPanel"), new GameObject("MusicButton"), Mixer);
+        (options.panel, options.MusicButton, options.BGmusicMixer) = (Inactive("OptionsPanel"), Inactive("MusicButton"), Mixer);
         options.text = new GameObject("DeathsText").AddComponent<TextMeshProUGUI>();
         options.textComplete = new GameObject("CompleteText").AddComponent<TextMeshProUGUI>();
     }

@@ -86,9 +86,11 @@ public class GameTests
             death.BGmusic.isPlaying, death.BGmusic.volume, death.Light.activeSelf, Named("Floor")));
         var y = Player.y;
         Engine.Frame();
-        Assert.True(Player.y > y);
+        Assert.InRange(Player.y - y, 0.01, 0.5); // one recorded position back
         Assert.Equal((true, 10.5f), (Find<Rigidbody2D>().isKinematic, Time.timeScale));
-        RunUntil(() => Find<PlayerDeath>() != death);
+        RunUntil(() => Time.timeScale != 10.5f);
+        Assert.Equal(1, Time.timeScale);
+        Engine.Frame();
         Assert.Equal((0, 0), (Player.y, Pref("isDead")));
     }
 
@@ -171,7 +173,7 @@ public class GameTests
         Assert.NotEqual(player, Find<PlayerDeath>());
         Press(KeyCode.Escape);
         Engine.Frame();
-        Assert.Equal((0, false), (Scene, Engine.quitRequested));
+        Assert.Equal((0, false, 1), (Scene, Engine.quitRequested, Time.timeScale));
         Press(KeyCode.Escape);
         Assert.True(Engine.quitRequested);
     }

@@ -40,7 +40,6 @@ public static class Engine
         {
             objects.Clear();
             coroutines.Clear();
-            touching.Clear();
             (sceneIndex, pendingScene) = (pendingScene, -1);
             scenes[sceneIndex]();
         }
@@ -57,7 +56,7 @@ public static class Engine
         foreach (var c in coroutines.Where(c => c.resumeAt <= time).ToList())
         {
             coroutines.Remove(c);
-            if (c.owner.gameObject.activeSelf && objects.Contains(c.owner.gameObject)) Resume(c.owner, c.routine);
+            if (objects.Contains(c.owner.gameObject)) Resume(c.owner, c.routine);
         }
         Call(Behaviours(), "LateUpdate");
         objects.RemoveAll(destroyed.Contains);

@@ -46,8 +46,11 @@ public class uiController : MonoBehaviour
     }
       public void LoadNextLevel()
     {
-        // Music dips to -40 dB during the fade.
-        mixer.SetFloat("Volume", -40);
+        // With music on, it dips to -40 dB during the fade.
+        if (PlayerPrefs.GetInt("MusicState", 1) == 1)
+        {
+            mixer.SetFloat("Volume", -40);
+        }
         FadePanel.SetActive(true);
         StartCoroutine(WaitCor());
     }

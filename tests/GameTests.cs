@@ -134,6 +134,7 @@ public class GameTests
         options.MusicOFF();
         Engine.Frame();
         Load(1);
+        Find<uiController>().LoadNextLevel();
         Assert.Equal((false, -1, -80f), (options.panel.activeSelf, Pref("MusicState"), Volume));
         Load(0);
         options = Find<ToggleOptions>();

@@ -17,7 +17,7 @@ public static class Engine
     static Action[] scenes;
     static double time, fixedTime; // scaled game time, and what physics steps have not used
     static readonly List<(MonoBehaviour owner, IEnumerator routine, double resumeAt)> coroutines = new();
-    internal static readonly HashSet<GameObject> destroyed = new();
+    internal static readonly HashSet<Object> destroyed = new();
     static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
 
     // The host's scenes by build index; scene 0 loads on the first frame.

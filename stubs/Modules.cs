@@ -22,7 +22,7 @@ namespace UnityEngine.Audio
     {
         public readonly Dictionary<string, float> values = new();
 
-        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+        public void SetFloat(string name, float value) => values[name] = value;
     }
 }
 

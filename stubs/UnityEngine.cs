@@ -12,7 +12,7 @@ public class Object
 {
     public string name;
 
-    public static void Destroy(Object obj) => Engine.destroyed.Add((GameObject)obj);
+    public static void Destroy(Object obj) => Engine.destroyed.Add(obj);
 }
 
 public class GameObject : Object

@@ -12,7 +12,6 @@ public class ToggleOptions : MonoBehaviour
     public TextMeshProUGUI text;
     public TextMeshProUGUI textComplete;
     private int s;
-    private bool state;
 
     // Start is called before the first frame update
     void Start()
@@ -73,14 +72,13 @@ public class ToggleOptions : MonoBehaviour
     {   s = -s;
         if (s == 1)
         {
-             state = false;
+             MusicButton.SetActive(false);
         }
         else
         {
-            state = true;
+            MusicButton.SetActive(true);
         }
         
-        MusicButton.SetActive(state);
         PlayerPrefs.SetInt("MusicState", s);
 
 

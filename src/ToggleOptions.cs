@@ -11,7 +11,7 @@ public class ToggleOptions : MonoBehaviour
     public AudioMixer BGmusicMixer;
     public TextMeshProUGUI text;
     public TextMeshProUGUI textComplete;
-    private int s;
+    private int musicState;
 
     // Start is called before the first frame update
     void Start()
@@ -51,8 +51,8 @@ public class ToggleOptions : MonoBehaviour
             textComplete.SetText(string.Empty);
         }
         // Volume is reapplied every frame from the saved state: -10 dB on, -80 dB near silent.
-        s= PlayerPrefs.GetInt("MusicState", 1);
-        if(s == 1)
+        musicState= PlayerPrefs.GetInt("MusicState", 1);
+        if(musicState == 1)
         {
             BGmusicMixer.SetFloat("Volume", -10);
         }
@@ -69,8 +69,8 @@ public class ToggleOptions : MonoBehaviour
         set = !set;
     }
     public void MusicOFF()
-    {   s = -s;
-        if (s == 1)
+    {   musicState = -musicState;
+        if (musicState == 1)
         {
              MusicButton.SetActive(false);
         }
@@ -79,7 +79,7 @@ public class ToggleOptions : MonoBehaviour
             MusicButton.SetActive(true);
         }
         
-        PlayerPrefs.SetInt("MusicState", s);
+        PlayerPrefs.SetInt("MusicState", musicState);
 
 
     }

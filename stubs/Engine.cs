@@ -21,7 +21,7 @@ public static class Engine
     static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
 
     // The host's scenes by build index; scene 0 loads on the first frame.
-    public static void Start(params Action[] sceneBuilders) =>
+    public static void Start(Action[] sceneBuilders) =>
         (scenes, pendingScene, quitRequested, Time.timeScale) = (sceneBuilders, 0, false, 1);
 
     public static T Find<T>() => objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
@@ -101,8 +101,8 @@ public static class Engine
                     now.Add((boxes[i], b));
         foreach (var (a, b) in now.Except(touching))
         {
-            Call(a.gameObject.components.OfType<MonoBehaviour>().ToList(), "OnTriggerEnter2D", b);
-            Call(b.gameObject.components.OfType<MonoBehaviour>().ToList(), "OnTriggerEnter2D", a);
+            Call(a.gameObject.components.OfType<MonoBehaviour>(), "OnTriggerEnter2D", b);
+            Call(b.gameObject.components.OfType<MonoBehaviour>(), "OnTriggerEnter2D", a);
         }
         touching = now;
     }

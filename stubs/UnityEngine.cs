@@ -83,7 +83,7 @@ public struct Vector3
 
 public enum ForceMode2D { Force }
 
-public enum RigidbodyConstraints2D { None, FreezePosition = 3 }
+public enum RigidbodyConstraints2D { FreezePosition = 3 }
 
 public class Rigidbody2D : Component
 {

@@ -25,12 +25,12 @@ public class End : MonoBehaviour
             animator.SetBool("hitTirgger", true);
             pannel.SetActive(true);
 
-            StartCoroutine( Cor());
+            StartCoroutine( WaitCor());
             UI.SetBool("Won", true);
         }
     }
 
-    IEnumerator Cor()
+    IEnumerator WaitCor()
     {
 
         yield return new WaitForSeconds(5); 

@@ -42,7 +42,7 @@ public class uiController : MonoBehaviour
     {
         // The fade panel shows for one second before the load.
         FadePanel.SetActive(true);
-        StartCoroutine(WaitCorMM());
+        StartCoroutine(WaitCorCurrentLevel());
     }
       public void LoadNextLevel()
     {
@@ -78,7 +78,7 @@ public class uiController : MonoBehaviour
         yield return new WaitForSeconds(1);
         SceneManager.LoadSceneAsync(SceneManager.GetActiveScene().buildIndex + 1);
     }
-    IEnumerator WaitCorMM()
+    IEnumerator WaitCorCurrentLevel()
     {
 
         yield return new WaitForSeconds(1);

@@ -8,7 +8,7 @@ public class PlayerController : MonoBehaviour
     public int speed;
     public int forwardSpeed;
     bool start = true;
-    float fspeed = 2f;
+    float maxSpeed = 2f;
   
     // Start is called before the first frame update
     void Start()
@@ -52,9 +52,9 @@ public class PlayerController : MonoBehaviour
             rb.AddForce(transform.right * forwardSpeed * Time.fixedDeltaTime * 100f, ForceMode2D.Force);
 
         }
-       // Above fspeed the forward force is applied in reverse, cancelling the push while Fire1 is
+       // Above maxSpeed the forward force is applied in reverse, cancelling the push while Fire1 is
        // held.
-       if(rb.velocity.x > fspeed)
+       if(rb.velocity.x > maxSpeed)
         {
 
             rb.AddForce(transform.right * forwardSpeed * Time.fixedDeltaTime * 100f * -1, ForceMode2D.Force);

@@ -60,8 +60,8 @@ public class MonoBehaviour : Component
 public class Transform : Component
 {
     public Vector3 position;
-    public Vector3 up => new Vector3(0, 1, 0);
-    public Vector3 right => new Vector3(1, 0, 0);
+    public Vector3 up => new(0, 1, 0);
+    public Vector3 right => new(1, 0, 0);
 }
 
 public struct Vector2
@@ -83,7 +83,7 @@ public struct Vector3
 
 public enum ForceMode2D { Force }
 
-public enum RigidbodyConstraints2D { FreezePosition = 3 }
+public enum RigidbodyConstraints2D { None, FreezePosition = 3 }
 
 public class Rigidbody2D : Component
 {
